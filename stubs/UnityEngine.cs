@@ -31,17 +31,9 @@ namespace UnityEngine
 
 		public static T FindObjectOfType<T> () where T : Object => Engine.Components<T> (true).FirstOrDefault ();
 
-		public static void DontDestroyOnLoad (Object target) => ((target as GameObject) ?? ((Component)target).gameObject).kept = true;
+		public static void DontDestroyOnLoad (Object target) => ((GameObject)target).kept = true;
 
-		public static void Destroy (Object target)
-		{
-			if (target is GameObject gameObject) {
-				Engine.Remove (o => o.Within (gameObject));
-			} else {
-				((Component)target).gameObject.components.Remove ((Component)target);
-				target.destroyed = true;
-			}
-		}
+		public static void Destroy (Object target) => Engine.Remove (o => o.Within ((GameObject)target));
 	}
 
 	public class GameObject : Object
@@ -70,13 +62,7 @@ namespace UnityEngine
 
 		internal bool Within (GameObject other) => ReferenceEquals (this, other) || parent != null && parent.Within (other);
 
-		public void SetActive (bool value)
-		{
-			if (activeSelf != value) {
-				activeSelf = value;
-				Console.WriteLine (name + (value ? " shown" : " hidden"));
-			}
-		}
+		public void SetActive (bool value) => Engine.Change (ref activeSelf, value, name + (value ? " shown" : " hidden"));
 
 		public static GameObject FindGameObjectWithTag (string tag) => Engine.objects.FirstOrDefault (o => o.tag == tag && o.activeInHierarchy);
 
@@ -135,30 +121,14 @@ namespace UnityEngine
 	{
 		static float level = 1;
 
-		public static float volume {
-			get => level;
-			set {
-				if (level != value) {
-					level = value;
-					Console.WriteLine ("volume " + value);
-				}
-			}
-		}
+		public static float volume { get => level; set => Engine.Change (ref level, value, "volume " + value); }
 	}
 
 	public static class Time
 	{
 		static float scale = 1;
 
-		public static float timeScale {
-			get => scale;
-			set {
-				if (scale != value) {
-					scale = value;
-					Console.WriteLine ("time scale " + value);
-				}
-			}
-		}
+		public static float timeScale { get => scale; set => Engine.Change (ref scale, value, "time scale " + value); }
 	}
 
 	public static class Application
@@ -204,6 +174,17 @@ namespace UnityEngine
 		public static Action<int> BuildScene;
 
 		public static IEnumerable<T> Components<T> (bool activeOnly) => objects.Where (o => o.activeInHierarchy || !activeOnly).SelectMany (o => o.components).OfType<T> ().ToList ();
+
+		/// <summary>
+		/// A change the player would see is printed; setting the same value again is not.
+		/// </summary>
+		internal static void Change<T> (ref T field, T value, string line)
+		{
+			if (!Equals (field, value)) {
+				field = value;
+				Console.WriteLine (line);
+			}
+		}
 
 		internal static void Remove (Func<GameObject, bool> which)
 		{
