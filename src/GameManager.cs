@@ -11,13 +11,14 @@ public class GameManager : MonoBehaviour
 
 	public void LoadMainMenu ()
 	{
+		Time.timeScale = 1;
 		soundManager.playButtonSound ();
 		SceneManager.LoadScene (2);
 	}
 
 	public void LoadMainMenuForPause ()
 	{
-
+		Time.timeScale = 1;
 		soundManager.playButtonSound ();
 		SceneManager.LoadScene (2);
 	}
@@ -49,9 +50,7 @@ public class GameManager : MonoBehaviour
 
 	public void Resume ()
 	{
-		if (!GameConstants.tutorialCompleted) {
-			Time.timeScale = 1;
-		}
+		Time.timeScale = 1;
 		soundManager.playButtonSound ();
 		soundManager.PlayGamePlaySound ();
 		pausePanel.SetActive (false);

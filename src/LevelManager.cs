@@ -47,7 +47,7 @@ public class LevelManager : MonoBehaviour
 
 	public void GameOver ()
 	{
-		leveFailedPanal.SetActive (true);
+		gameOverPanel.SetActive (true);
 	}
 
 	public void HideGameOver ()

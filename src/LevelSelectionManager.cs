@@ -96,7 +96,7 @@ public class LevelSelectionManager : MonoBehaviour
 		// The back key is ignored once a gameplay load has begun.
 		if (Input.GetKeyDown (KeyCode.Escape) && !levelBeingLoad) {
 			buttonClick.Play ();
-			Application.LoadLevel (1);
+			Application.LoadLevel (2);
 		}
 	}
 

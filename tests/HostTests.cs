@@ -89,7 +89,7 @@ public class HostTests
 
 	[Theory]
 	[InlineData ("LevelSelectionManager.BackToMainMenu", 2)]
-	[InlineData ("key Escape", 1)]
+	[InlineData ("key Escape", 2)]
 	public void LeaveLevelSelection (string command, int scene)
 	{
 		Host.Start (RuntimePlatform.Android);
@@ -167,6 +167,9 @@ public class HostTests
 		Assert.Equal (CurrentScreen.LevelPaused, AdsManager.Instance.screen);
 		Assert.Equal ("time scale 1|sound buttonSound played|sound gamePlaySound played|pausePanel hidden", Step ("GameManager.Resume"));
 		Assert.Equal (CurrentScreen.GamePlay, AdsManager.Instance.screen);
+		GameConstants.tutorialCompleted = true;
+		Host.Run ("GameManager.Pause");
+		Assert.StartsWith ("time scale 1|", Step ("GameManager.Resume"));
 	}
 
 	[Theory]
@@ -180,12 +183,13 @@ public class HostTests
 	}
 
 	[Theory]
-	[InlineData ("LoadMainMenu")]
-	[InlineData ("LoadMainMenuForPause")]
-	public void MainMenuFromGamePlay (string method)
+	[InlineData ("LoadMainMenu", "LevelManager.LevelFailed")]
+	[InlineData ("LoadMainMenuForPause", "GameManager.Pause")]
+	public void MainMenuFromGamePlay (string method, string stop)
 	{
 		GamePlay<GameManager> ();
-		Assert.Equal ("sound buttonSound played|scene 2 loaded|scene 2 holds none of these scripts", Step ("GameManager." + method));
+		Host.Run (stop);
+		Assert.Equal ("time scale 1|sound buttonSound played|scene 2 loaded|scene 2 holds none of these scripts", Step ("GameManager." + method));
 	}
 
 	[Fact]
@@ -219,12 +223,10 @@ public class HostTests
 	[Fact]
 	public void LevelFailedAndGameOver ()
 	{
-		LevelManager level = GamePlay<LevelManager> ();
+		GamePlay<LevelManager> ();
 		Assert.Equal ("sound gamePlaySound stopped|sound levelFailedSound played|time scale 0|leveFailedPanal shown|ad: interstitial 4|stat: Level Failed 1", Step ("LevelManager.LevelFailed"));
 		Assert.Equal (CurrentScreen.LevelFailed, AdsManager.Instance.screen);
-		level.leveFailedPanal.SetActive (false);
-		level.gameOverPanel.SetActive (true);
-		Assert.Equal ("leveFailedPanal shown", Step ("LevelManager.GameOver"));
+		Assert.Equal ("gameOverPanel shown", Step ("LevelManager.GameOver"));
 		Assert.Equal ("gameOverPanel hidden", Step ("LevelManager.HideGameOver"));
 	}
 
