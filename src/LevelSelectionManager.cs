@@ -51,10 +51,10 @@ public class LevelSelectionManager : MonoBehaviour
 	/// </summary>
 	void Start ()
 	{
-		PlayerPrefs.SetInt ("CompletedLevels", 10);
+		PlayerPrefs.SetInt (GameConstants.completedLevels, 10);
 
 		lastSelectedLevel = 1;
-		index = PlayerPrefs.GetInt ("CompletedLevels");
+		index = PlayerPrefs.GetInt (GameConstants.completedLevels);
 		if (index != 11) {
 			for (int i = 0; i <= index; i++) {
 				levels [i].MakeUnlocked ();
