@@ -83,9 +83,9 @@ public class ControlsManager : MonoBehaviour
 		}
 	}
 
-	public void ActiveTutorialControls (int controlIndex)
+	public void ActiveTutorialControls (int tutorialControlIndex)
 	{
-		tutorialControls [controlIndex].SetActive (true);
+		tutorialControls [tutorialControlIndex].SetActive (true);
 	}
 
 	/// <summary>
