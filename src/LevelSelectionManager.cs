@@ -41,7 +41,7 @@ public class LevelSelectionManager : MonoBehaviour
 	public GameObject playButton;
 
 	private bool levelLocked;
-	private bool levelBeingLoad;
+	private bool levelBeingLoaded;
 
 	private int index;
 
@@ -94,7 +94,7 @@ public class LevelSelectionManager : MonoBehaviour
 	void Update ()
 	{
 		// The back key is ignored once a gameplay load has begun.
-		if (Input.GetKeyDown (KeyCode.Escape) && !levelBeingLoad) {
+		if (Input.GetKeyDown (KeyCode.Escape) && !levelBeingLoaded) {
 			buttonClick.Play ();
 			Application.LoadLevel (2);
 		}
@@ -109,7 +109,7 @@ public class LevelSelectionManager : MonoBehaviour
 	public void GoToGamePlay ()
     {
 		buttonClick.Play ();
-		levelBeingLoad = true;
+		levelBeingLoaded = true;
 		SceneManager.LoadScene (4);
 	}
 
@@ -117,7 +117,7 @@ public class LevelSelectionManager : MonoBehaviour
 	{
 		buttonClick.Play ();
 		loadingImage.SetActive (true);
-		levelBeingLoad = true;
+		levelBeingLoaded = true;
 
 		if (AdsManager.Instance) {
 			AdsManager.Instance.HideBanner ();
