@@ -11,19 +11,19 @@ public class ConsoliAds
 	public string rateUsURL;
 	public string moreFunURL;
 
-	public void ShowInterstitial (int sceneIndex) => Console.WriteLine ("ad: interstitial " + sceneIndex);
+	public void ShowInterstitial (int interstitialIndex) => Console.WriteLine ("ad: interstitial " + interstitialIndex);
 
-	public void ShowRewardedVideo (int sceneIndex)
+	public void ShowRewardedVideo (int rewardedVideoIndex)
 	{
-		Console.WriteLine ("ad: rewarded video " + sceneIndex + " watched");
+		Console.WriteLine ("ad: rewarded video " + rewardedVideoIndex + " watched");
 		onRewardedVideoAdCompletedEvent?.Invoke ();
 	}
 
-	public bool IsRewardedVideoAvailable (int sceneIndex) => true;
+	public bool IsRewardedVideoAvailable (int rewardedVideoIndex) => true;
 
-	public bool IsInterstitialAvailable (int sceneIndex) => true;
+	public bool IsInterstitialAvailable (int interstitialIndex) => true;
 
-	public void ShowBanner (int sceneIndex) => Console.WriteLine ("ad: banner " + sceneIndex + " shown");
+	public void ShowBanner (int bannerIndex) => Console.WriteLine ("ad: banner " + bannerIndex + " shown");
 
 	public void HideBanner () => Console.WriteLine ("ad: banner hidden");
 
